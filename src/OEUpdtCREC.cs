@@ -1,0 +1,220 @@
+#region Imports
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using MySql.Data.MySqlClient;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using System.Data;
+using System.Drawing.Printing;
+using System.Runtime.CompilerServices;
+#endregion
+
+namespace MODOEUPDTCREC
+{
+    public partial class OEUpdtCREC : System.Windows.Forms.Form
+    {
+
+        /// <summary>
+        /// Doubles single quotes so the text can sit inside a quoted SQL literal; null becomes an
+        /// empty string.
+        /// </summary>
+        private static string SqlText(string value)
+        {
+            return value == null ? "" : value.Replace("'", "''");
+        }
+
+        private void DataGridView1_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            // Edits are recalculated only while adding or changing a voucher.
+            if ((int)AddMode >= 1)
+            {
+                // A read-only or empty grid skips the row maths, but totals are still refreshed
+                // below.
+                if (!DataGridView1.ReadOnly & DataGridView1.RowCount > 0)
+                {
+                    this.txtMessage.Text = " ";
+                    DataGridView d = DataGridView1;
+                    // Location and item columns trigger no recalculation.
+                    if (Microsoft.VisualBasic.Strings.UCase(DataGridView1.Columns[d.CurrentCell.ColumnIndex].Name) == "LOCACODE")
+                    {                       
+                    }
+                    else if (Microsoft.VisualBasic.Strings.UCase(DataGridView1.Columns[d.CurrentCell.ColumnIndex].Name) == "ITEMCODE")
+                    {
+                    }
+                    else
+                    {
+                        switch (DataGridView1.Columns[d.CurrentCell.ColumnIndex].Name.ToUpper()) 
+                        {
+                            case "WHTAXPCT":
+                                double mStockValue = 0;
+                                double mGstpercent = 0;
+                                double mtaxvalue = 0;
+                                mStockValue = Conversion.Val(DataGridView1.CurrentRow.Cells["invamnt"].Value);
+                                mGstpercent = Conversion.Val(DataGridView1.CurrentRow.Cells["whtaxpct"].Value);
+                                // Tax is rounded to whole units, e.g. invoice 10000 at 5 percent
+                                // gives 500, and 10005 at 5 percent gives 500.25, stored as 500.
+                                mtaxvalue = System.Math.Round(mStockValue * CommModule.Calc_Divide(mGstpercent, 100), 0);
+                                DataGridView1.CurrentRow.Cells["whtaxamnt"].Value = mtaxvalue;
+                                // Each balance is built from the one written just before it, so
+                                // these three steps must stay in this order.
+                                DataGridView1.CurrentRow.Cells["valueafterwhtax"].Value = Conversion.Val(DataGridView1.CurrentRow.Cells["invamnt"].Value) - Conversion.Val(DataGridView1.CurrentRow.Cells["whtaxamnt"].Value);
+                                DataGridView1.CurrentRow.Cells["valueaftercoll"].Value = Conversion.Val(DataGridView1.CurrentRow.Cells["valueafterwhtax"].Value) - Conversion.Val(DataGridView1.CurrentRow.Cells["collamnt"].Value);
+                                DataGridView1.CurrentRow.Cells["valueafterdisc"].Value = Conversion.Val(DataGridView1.CurrentRow.Cells["valueaftercoll"].Value) - Conversion.Val(DataGridView1.CurrentRow.Cells["discamnt"].Value);
+
+                                break;
+                            case "WHTAXAMNT":
+                               
+                                // A directly entered tax amount leaves the percentage cell as it
+                                // was.
+                                DataGridView1.CurrentRow.Cells["valueafterwhtax"].Value = Conversion.Val(DataGridView1.CurrentRow.Cells["invamnt"].Value) - Conversion.Val(DataGridView1.CurrentRow.Cells["whtaxamnt"].Value);
+                                DataGridView1.CurrentRow.Cells["valueaftercoll"].Value = Conversion.Val(DataGridView1.CurrentRow.Cells["valueafterwhtax"].Value) - Conversion.Val(DataGridView1.CurrentRow.Cells["collamnt"].Value);
+                                DataGridView1.CurrentRow.Cells["valueafterdisc"].Value = Conversion.Val(DataGridView1.CurrentRow.Cells["valueaftercoll"].Value) - Conversion.Val(DataGridView1.CurrentRow.Cells["discamnt"].Value);
+                                // Balances are kept to two decimals, so 1000.005 becomes 1000 or
+                                // 1000.01 by banker's rounding.
+                                DataGridView1.CurrentRow.Cells["valueafterdisc"].Value = System.Math.Round(Conversion.Val(DataGridView1.CurrentRow.Cells["valueafterdisc"].Value), 2);
+                                break;
+                            case "COLLAMNT":
+                               
+                                DataGridView1.CurrentRow.Cells["valueafterwhtax"].Value = Conversion.Val(DataGridView1.CurrentRow.Cells["invamnt"].Value) - Conversion.Val(DataGridView1.CurrentRow.Cells["whtaxamnt"].Value);
+                                DataGridView1.CurrentRow.Cells["valueaftercoll"].Value = Conversion.Val(DataGridView1.CurrentRow.Cells["valueafterwhtax"].Value) - Conversion.Val(DataGridView1.CurrentRow.Cells["collamnt"].Value);
+                                DataGridView1.CurrentRow.Cells["valueafterdisc"].Value = Conversion.Val(DataGridView1.CurrentRow.Cells["valueaftercoll"].Value) - Conversion.Val(DataGridView1.CurrentRow.Cells["discamnt"].Value);
+                                DataGridView1.CurrentRow.Cells["valueafterdisc"].Value = System.Math.Round(Conversion.Val(DataGridView1.CurrentRow.Cells["valueafterdisc"].Value), 2);
+                                break;
+                            case "DISCAMNT":
+                              
+                                DataGridView1.CurrentRow.Cells["valueaftercoll"].Value = Conversion.Val(DataGridView1.CurrentRow.Cells["valueafterwhtax"].Value) - Conversion.Val(DataGridView1.CurrentRow.Cells["collamnt"].Value);
+                                DataGridView1.CurrentRow.Cells["valueafterdisc"].Value = Conversion.Val(DataGridView1.CurrentRow.Cells["valueaftercoll"].Value) - Conversion.Val(DataGridView1.CurrentRow.Cells["discamnt"].Value);
+                                DataGridView1.CurrentRow.Cells["valueafterdisc"].Value = System.Math.Round(Conversion.Val(DataGridView1.CurrentRow.Cells["valueafterdisc"].Value), 2);
+                                break;
+                        }
+                    }
+                    d = null;
+                }
+                // Totals are refreshed after every edit so they match the row balances.
+                RefrTotal();
+            }
+        }
+
+        private void DataGridView1_UserDeletedRow(object sender, DataGridViewRowEventArgs e)
+        {
+            // Removing a row must also take its amounts out of the totals.
+            RefrTotal();
+        }
+
+        private void cmdPrnt_Click(object sender, EventArgs e)
+        {
+            RefrPrnt(2);
+        }
+        private void cmdPrvw_Click(object sender, EventArgs e)
+        {
+            RefrPrnt(1);
+        }
+
+        /// <summary>
+        /// Callers pass 1 for preview and 2 for print.
+        /// </summary>
+        private void RefrPrnt(int destout)
+        {
+            TabControl1.SelectedTab = TabPage1;
+            this.Cursor = Cursors.AppStarting;
+            string MQuery;
+            MQuery = "select b.vochtype,b.vochno,b.vochdate,";
+            MQuery += "b.tranno,b.acctcode,c.acctdesc,b.refno,b.refdate,b.remarks,b.amount,b.drcrtype,b.drcrsign,b.dramount,b.cramount,";
+            MQuery += "a.corrcode,d.acctdesc as corrdesc,a.cheqno,a.cheqdate,a.cheqdrwn ";
+            MQuery += "from (((gltran b ";
+            MQuery += "left join glmast a on a.brancode=b.brancode and a.vochtype=b.vochtype and a.vochno=b.vochno ) ";
+            MQuery += "left join glaccts c on c.brancode=b.brancode and c.acctcode=b.acctcode ) ";
+            MQuery += "left join glaccts d on d.brancode=a.brancode and d.acctcode=a.corrcode ) ";
+            // Cancelled lines are those with iscancel above zero; null counts as not cancelled.
+            MQuery = MQuery + "where (b.iscancel is null or b.iscancel<=0) and b.vochtype='" + SqlText(vochtype.Text) + "' ";
+            // Val turns a non-numeric branch code into 0, and the result is placed unquoted as a
+            // number.
+            MQuery = MQuery + "and b.brancode=" + Conversions.ToString(Conversion.Val(brancode.Text)) + " and b.vochno='" + SqlText(vochno.Text) + "' ";
+            // The correspondent account's own line is dropped, so only the opposite entries are
+            // listed.
+            MQuery += "and b.acctcode<>a.corrcode ";
+            MQuery += "order by b.tranno ";
+            DataTable MyDataTable = new DataTable("RptTable");
+            MyDataTable = DBFunctions.getdata(DBFunctions.dsnCompType, DBFunctions.dsnCompStr, MQuery);
+            // The cursor is restored before the message so it doesn't stay busy while the dialog
+            // is open.
+            if (MyDataTable.Rows.Count <= 0)
+            {
+                this.Cursor = Cursors.Default;
+                Interaction.MsgBox("Data not exist for selected criteria", MsgBoxStyle.OkOnly, null);
+                return;
+            }
+            else
+            {
+            }
+        }
+
+        private void ShowOutsInvc_Click(object sender, EventArgs e)
+        {
+            if ((int)AddMode >= 1)
+            {
+                // Rows are cleared first so a second fetch doesn't append to the previous list.
+                DataGridView1.Rows.Clear();
+                SetupGridView();
+                this.MQuery = "select dt.Invno,sum(isnull(dt.Invamnt,0)) as Invamnt ";
+                MQuery += "from (";
+                MQuery += "select a.refno as Invno,a.dramount as invamnt ";
+                MQuery = MQuery + "from gltranlink a where isnull(a.iscancel,0)<=0 and a.dracctcode='" + SqlText(Microsoft.VisualBasic.Strings.Trim(custcode.Text)) + "' ";
+                // Lines of the voucher being edited are left out so its own earlier entries don't
+                // reduce the balances being re-entered.
+                MQuery = MQuery + "and not(a.vochtype='" + SqlText(Microsoft.VisualBasic.Strings.Trim(vochtype.Text)) + "' and a.vochno='" + SqlText(Microsoft.VisualBasic.Strings.Trim(vochno.Text)) + "') ";
+                MQuery += "union all ";
+                // Credits are negated so debits minus credits gives the outstanding amount per
+                // invoice.
+                MQuery += "select a.refno as Invno,a.cramount*-1 as invamnt ";
+                MQuery = MQuery + "from gltranlink a where isnull(a.iscancel,0)<=0 and a.cracctcode='" + SqlText(Microsoft.VisualBasic.Strings.Trim(custcode.Text)) + "' ";
+                MQuery = MQuery + "and not(a.vochtype='" + SqlText(Microsoft.VisualBasic.Strings.Trim(vochtype.Text)) + "' and a.vochno='" + SqlText(Microsoft.VisualBasic.Strings.Trim(vochno.Text)) + "') ";
+                MQuery += "union all ";
+                // drcrsign carries the direction, so amount 500 with sign -1 counts as -500; a
+                // null amount counts as zero.
+                MQuery += "select a.refno as Invno,(isnull(a.amount,0)*a.drcrsign) as invamnt ";
+                MQuery = MQuery + "from gltran a where isnull(a.iscancel,0)<=0 and a.acctcode='" + SqlText(Microsoft.VisualBasic.Strings.Trim(custcode.Text)) + "' ";
+                MQuery = MQuery + "and not(a.vochtype='" + SqlText(Microsoft.VisualBasic.Strings.Trim(vochtype.Text)) + "' and a.vochno='" + SqlText(Microsoft.VisualBasic.Strings.Trim(vochno.Text)) + "') ";                
+                MQuery += ") dt ";
+                // Only invoices whose net balance is above zero are listed, so fully settled or
+                // overpaid invoices drop out.
+                MQuery += "group by dt.invno having sum(isnull(dt.invamnt,0))>0 order by 1 ";
+                var MyDataTable = DBFunctions.getdata(DBFunctions.dsnCompType, DBFunctions.dsnCompStr, MQuery);
+                mtranno = 0;
+                int MaxTran = MyDataTable.Rows.Count - 1;
+                for (int MRow = 0; MRow <= MaxTran; MRow++)
+                {
+                    // Rows with no invoice number are skipped, so the serial in the first column
+                    // can have gaps.
+                    if (!Information.IsDBNull(MyDataTable.Rows[MRow]["Invno"]))
+                    {
+                        double amount =Conversions.ToDouble(Interaction.IIf(Information.IsDBNull(MyDataTable.Rows[MRow]["invamnt"]), 0, MyDataTable.Rows[MRow]["invamnt"]));
+                        amount *= 1.00;
+                        mtranno += 1;
+                        // Values must follow the grid's column order: serial, invoice, amount,
+                        // four zero deductions, then the amount, zero and the amount again as
+                        // starting balances.
+                        string[] row0 = { Conversions.ToString(MRow + 1), Conversions.ToString(Interaction.IIf(Information.IsDBNull(MyDataTable.Rows[MRow]["invno"]), " ", MyDataTable.Rows[MRow]["invno"])), Conversions.ToString(amount), Conversions.ToString(0), Conversions.ToString(0), Conversions.ToString(0), Conversions.ToString(0), Conversions.ToString(amount), Conversions.ToString(0), Conversions.ToString(amount) };
+                        this.DataGridView1.Rows.Add(row0);
+                    }
+                }
+                RefrTotal();
+            }
+        }
+
+        private void Panel4_Paint(object sender, PaintEventArgs e)
+        {
+        }
+
+        private void DataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+        }
+
+        private void DistAmount_Click(object sender, EventArgs e)
+        {
+        }
+
+
+    }
+}
