@@ -6,6 +6,7 @@ using MySql.Data.MySqlClient;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System.Data;
+using System.Drawing;
 using System.Drawing.Printing;
 using System.Runtime.CompilerServices;
 #endregion
@@ -14,6 +15,51 @@ namespace MODOEUPDTCREC
 {
     public partial class OEUpdtCREC : System.Windows.Forms.Form
     {
+        public enum Mode { View, Add }
+
+        // From Add up the grid is filled, edited and recalculated.
+        public Mode AddMode;
+        private string MQuery;
+        private int mtranno;
+        // The lines of the voucher being previewed or printed.
+        private DataTable RptTable;
+
+        public OEUpdtCREC()
+        {
+            InitializeComponent();
+            SetupGridView();
+        }
+
+        private void SetupGridView()
+        {
+            string[] names = { "srno", "invno", "invamnt", "whtaxpct", "whtaxamnt", "collamnt", "discamnt", "valueafterwhtax", "valueaftercoll", "valueafterdisc" };
+            string[] headers = { "Sr No", "Invoice No", "Invoice Amount", "W/H Tax %", "W/H Tax Amount", "Collection", "Discount", "After W/H Tax", "After Collection", "Balance" };
+            DataGridView1.Columns.Clear();
+            for (int i = 0; i < names.Length; i++)
+            {
+                DataGridView1.Columns.Add(names[i], headers[i]);
+                // Only the tax, collection and discount columns are entered by the user.
+                DataGridView1.Columns[i].ReadOnly = i < 3 || i > 6;
+            }
+        }
+
+        private void RefrTotal()
+        {
+            double invamnt = 0, whtaxamnt = 0, collamnt = 0, discamnt = 0, valueafterdisc = 0;
+            foreach (DataGridViewRow row in DataGridView1.Rows)
+            {
+                invamnt += Conversion.Val(row.Cells["invamnt"].Value);
+                whtaxamnt += Conversion.Val(row.Cells["whtaxamnt"].Value);
+                collamnt += Conversion.Val(row.Cells["collamnt"].Value);
+                discamnt += Conversion.Val(row.Cells["discamnt"].Value);
+                valueafterdisc += Conversion.Val(row.Cells["valueafterdisc"].Value);
+            }
+            totinvamnt.Text = Conversions.ToString(invamnt);
+            totwhtaxamnt.Text = Conversions.ToString(whtaxamnt);
+            totcollamnt.Text = Conversions.ToString(collamnt);
+            totdiscamnt.Text = Conversions.ToString(discamnt);
+            totvalueafterdisc.Text = Conversions.ToString(valueafterdisc);
+        }
 
         /// <summary>
         /// Doubles single quotes so the text can sit inside a quoted SQL literal; null becomes an
@@ -147,7 +193,53 @@ namespace MODOEUPDTCREC
             }
             else
             {
+                RptTable = MyDataTable;
+                this.Cursor = Cursors.Default;
+                if (destout == 1)
+                {
+                    PrintPreviewDialog prvw = new PrintPreviewDialog();
+                    prvw.Document = PrintDocument1;
+                    prvw.ShowDialog();
+                }
+                else
+                {
+                    PrintDocument1.Print();
+                }
             }
+        }
+
+        private void PrintDocument1_PrintPage(object sender, PrintPageEventArgs e)
+        {
+            Font font = new Font("Arial", 8);
+            DataRow head = RptTable.Rows[0];
+            float x = e.MarginBounds.Left, y = e.MarginBounds.Top;
+            e.Graphics.DrawString("Voucher: " + head["vochtype"] + " " + head["vochno"] + "   Date: " + Strings.Format(head["vochdate"], "dd/MM/yyyy"), font, Brushes.Black, x, y);
+            e.Graphics.DrawString("Account: " + head["corrcode"] + " " + head["corrdesc"], font, Brushes.Black, x, y + 18);
+            e.Graphics.DrawString("Cheque: " + head["cheqno"] + "   Date: " + Strings.Format(head["cheqdate"], "dd/MM/yyyy") + "   Drawn on: " + head["cheqdrwn"], font, Brushes.Black, x, y + 36);
+            string[] fields = { "tranno", "acctcode", "acctdesc", "refno", "refdate", "remarks", "dramount", "cramount" };
+            string[] headers = { "No", "Account", "Name", "Ref No", "Ref Date", "Remarks", "Debit", "Credit" };
+            int[] tabs = { 0, 30, 100, 240, 310, 380, 510, 580 };
+            string[] styles = { "", "", "", "", "dd/MM/yyyy", "", "0.00", "0.00" };
+            y += 70;
+            for (int i = 0; i < fields.Length; i++)
+            {
+                e.Graphics.DrawString(headers[i], font, Brushes.Black, x + tabs[i], y);
+            }
+            double totdramount = 0, totcramount = 0;
+            foreach (DataRow row in RptTable.Rows)
+            {
+                y += 18;
+                for (int i = 0; i < fields.Length; i++)
+                {
+                    e.Graphics.DrawString(Strings.Format(row[fields[i]], styles[i]), font, Brushes.Black, x + tabs[i], y);
+                }
+                totdramount += Conversion.Val(row["dramount"]);
+                totcramount += Conversion.Val(row["cramount"]);
+            }
+            y += 24;
+            e.Graphics.DrawString("Total", font, Brushes.Black, x + tabs[5], y);
+            e.Graphics.DrawString(Strings.Format(totdramount, "0.00"), font, Brushes.Black, x + tabs[6], y);
+            e.Graphics.DrawString(Strings.Format(totcramount, "0.00"), font, Brushes.Black, x + tabs[7], y);
         }
 
         private void ShowOutsInvc_Click(object sender, EventArgs e)
@@ -185,17 +277,16 @@ namespace MODOEUPDTCREC
                 int MaxTran = MyDataTable.Rows.Count - 1;
                 for (int MRow = 0; MRow <= MaxTran; MRow++)
                 {
-                    // Rows with no invoice number are skipped, so the serial in the first column
-                    // can have gaps.
+                    // Rows with no invoice number are skipped; the serial counts only the rows
+                    // added, so it has no gaps.
                     if (!Information.IsDBNull(MyDataTable.Rows[MRow]["Invno"]))
                     {
                         double amount =Conversions.ToDouble(Interaction.IIf(Information.IsDBNull(MyDataTable.Rows[MRow]["invamnt"]), 0, MyDataTable.Rows[MRow]["invamnt"]));
                         amount *= 1.00;
                         mtranno += 1;
                         // Values must follow the grid's column order: serial, invoice, amount,
-                        // four zero deductions, then the amount, zero and the amount again as
-                        // starting balances.
-                        string[] row0 = { Conversions.ToString(MRow + 1), Conversions.ToString(Interaction.IIf(Information.IsDBNull(MyDataTable.Rows[MRow]["invno"]), " ", MyDataTable.Rows[MRow]["invno"])), Conversions.ToString(amount), Conversions.ToString(0), Conversions.ToString(0), Conversions.ToString(0), Conversions.ToString(0), Conversions.ToString(amount), Conversions.ToString(0), Conversions.ToString(amount) };
+                        // four zero deductions, then the amount three times as starting balances.
+                        string[] row0 = { Conversions.ToString(mtranno), Conversions.ToString(Interaction.IIf(Information.IsDBNull(MyDataTable.Rows[MRow]["invno"]), " ", MyDataTable.Rows[MRow]["invno"])), Conversions.ToString(amount), Conversions.ToString(0), Conversions.ToString(0), Conversions.ToString(0), Conversions.ToString(0), Conversions.ToString(amount), Conversions.ToString(amount), Conversions.ToString(amount) };
                         this.DataGridView1.Rows.Add(row0);
                     }
                 }
@@ -213,6 +304,21 @@ namespace MODOEUPDTCREC
 
         private void DistAmount_Click(object sender, EventArgs e)
         {
+            if ((int)AddMode >= 1)
+            {
+                // The amount received is spent from the top row down, each row taking no more
+                // than its balance after withholding tax and discount.
+                double balamnt = Conversion.Val(amount.Text);
+                foreach (DataGridViewRow row in DataGridView1.Rows)
+                {
+                    double collamnt = System.Math.Min(balamnt, Conversion.Val(row.Cells["valueafterwhtax"].Value) - Conversion.Val(row.Cells["discamnt"].Value));
+                    balamnt -= collamnt;
+                    row.Cells["collamnt"].Value = collamnt;
+                    row.Cells["valueaftercoll"].Value = Conversion.Val(row.Cells["valueafterwhtax"].Value) - collamnt;
+                    row.Cells["valueafterdisc"].Value = System.Math.Round(Conversion.Val(row.Cells["valueaftercoll"].Value) - Conversion.Val(row.Cells["discamnt"].Value), 2);
+                }
+                RefrTotal();
+            }
         }
 
 
