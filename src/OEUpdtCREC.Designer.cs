@@ -66,6 +66,8 @@ namespace MODOEUPDTCREC
             DataGridView1.AllowUserToDeleteRows = true;
             DataGridView1.CellEndEdit += DataGridView1_CellEndEdit;
             DataGridView1.UserDeletedRow += DataGridView1_UserDeletedRow;
+            // Mono raises no UserDeletedRow when the Delete key removes a row, only RowsRemoved.
+            DataGridView1.RowsRemoved += (sender, e) => RefrTotal();
             DataGridView1.CellContentClick += DataGridView1_CellContentClick;
             TabPage1.Controls.Add(DataGridView1);
             TabPage1.Controls.Add(Panel4);
