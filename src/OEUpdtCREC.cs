@@ -199,6 +199,7 @@ namespace MODOEUPDTCREC
                 {
                     PrintPreviewDialog prvw = new PrintPreviewDialog();
                     prvw.Document = PrintDocument1;
+                    prvw.Bounds = Bounds;
                     prvw.ShowDialog();
                 }
                 else
@@ -210,17 +211,19 @@ namespace MODOEUPDTCREC
 
         private void PrintDocument1_PrintPage(object sender, PrintPageEventArgs e)
         {
+            // Positions are in points, from the top left corner of the page.
+            e.Graphics.PageUnit = GraphicsUnit.Point;
             Font font = new Font("Arial", 8);
             DataRow head = RptTable.Rows[0];
-            float x = e.MarginBounds.Left, y = e.MarginBounds.Top;
+            float x = 50, y = 50;
             e.Graphics.DrawString("Voucher: " + head["vochtype"] + " " + head["vochno"] + "   Date: " + Strings.Format(head["vochdate"], "dd/MM/yyyy"), font, Brushes.Black, x, y);
-            e.Graphics.DrawString("Account: " + head["corrcode"] + " " + head["corrdesc"], font, Brushes.Black, x, y + 18);
-            e.Graphics.DrawString("Cheque: " + head["cheqno"] + "   Date: " + Strings.Format(head["cheqdate"], "dd/MM/yyyy") + "   Drawn on: " + head["cheqdrwn"], font, Brushes.Black, x, y + 36);
+            e.Graphics.DrawString("Account: " + head["corrcode"] + " " + head["corrdesc"], font, Brushes.Black, x, y + 14);
+            e.Graphics.DrawString("Cheque: " + head["cheqno"] + "   Date: " + Strings.Format(head["cheqdate"], "dd/MM/yyyy") + "   Drawn on: " + head["cheqdrwn"], font, Brushes.Black, x, y + 28);
             string[] fields = { "tranno", "acctcode", "acctdesc", "refno", "refdate", "remarks", "dramount", "cramount" };
             string[] headers = { "No", "Account", "Name", "Ref No", "Ref Date", "Remarks", "Debit", "Credit" };
-            int[] tabs = { 0, 30, 100, 240, 310, 380, 510, 580 };
+            int[] tabs = { 0, 25, 75, 180, 230, 300, 390, 450 };
             string[] styles = { "", "", "", "", "dd/MM/yyyy", "", "0.00", "0.00" };
-            y += 70;
+            y += 50;
             for (int i = 0; i < fields.Length; i++)
             {
                 e.Graphics.DrawString(headers[i], font, Brushes.Black, x + tabs[i], y);
@@ -228,7 +231,7 @@ namespace MODOEUPDTCREC
             double totdramount = 0, totcramount = 0;
             foreach (DataRow row in RptTable.Rows)
             {
-                y += 18;
+                y += 14;
                 for (int i = 0; i < fields.Length; i++)
                 {
                     e.Graphics.DrawString(Strings.Format(row[fields[i]], styles[i]), font, Brushes.Black, x + tabs[i], y);
@@ -236,7 +239,7 @@ namespace MODOEUPDTCREC
                 totdramount += Conversion.Val(row["dramount"]);
                 totcramount += Conversion.Val(row["cramount"]);
             }
-            y += 24;
+            y += 20;
             e.Graphics.DrawString("Total", font, Brushes.Black, x + tabs[5], y);
             e.Graphics.DrawString(Strings.Format(totdramount, "0.00"), font, Brushes.Black, x + tabs[6], y);
             e.Graphics.DrawString(Strings.Format(totcramount, "0.00"), font, Brushes.Black, x + tabs[7], y);
