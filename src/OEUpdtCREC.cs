@@ -73,7 +73,7 @@ namespace MODOEUPDTCREC
         private void DataGridView1_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
             // Edits are recalculated only while adding or changing a voucher.
-            if ((int)AddMode >= 1)
+            if (AddMode >= Mode.Add)
             {
                 // A read-only or empty grid skips the row maths, but totals are still refreshed
                 // below.
@@ -247,7 +247,7 @@ namespace MODOEUPDTCREC
 
         private void ShowOutsInvc_Click(object sender, EventArgs e)
         {
-            if ((int)AddMode >= 1)
+            if (AddMode >= Mode.Add)
             {
                 // Rows are cleared first so a second fetch doesn't append to the previous list.
                 DataGridView1.Rows.Clear();
@@ -307,7 +307,7 @@ namespace MODOEUPDTCREC
 
         private void DistAmount_Click(object sender, EventArgs e)
         {
-            if ((int)AddMode >= 1)
+            if (AddMode >= Mode.Add)
             {
                 // The amount received is spent from the top row down, each row taking no more
                 // than its balance after withholding tax and discount.
