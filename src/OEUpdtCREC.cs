@@ -80,17 +80,16 @@ namespace MODOEUPDTCREC
                 if (!DataGridView1.ReadOnly & DataGridView1.RowCount > 0)
                 {
                     this.txtMessage.Text = " ";
-                    DataGridView d = DataGridView1;
                     // Location and item columns trigger no recalculation.
-                    if (Microsoft.VisualBasic.Strings.UCase(DataGridView1.Columns[d.CurrentCell.ColumnIndex].Name) == "LOCACODE")
+                    if (Microsoft.VisualBasic.Strings.UCase(DataGridView1.Columns[DataGridView1.CurrentCell.ColumnIndex].Name) == "LOCACODE")
                     {                       
                     }
-                    else if (Microsoft.VisualBasic.Strings.UCase(DataGridView1.Columns[d.CurrentCell.ColumnIndex].Name) == "ITEMCODE")
+                    else if (Microsoft.VisualBasic.Strings.UCase(DataGridView1.Columns[DataGridView1.CurrentCell.ColumnIndex].Name) == "ITEMCODE")
                     {
                     }
                     else
                     {
-                        switch (DataGridView1.Columns[d.CurrentCell.ColumnIndex].Name.ToUpper()) 
+                        switch (DataGridView1.Columns[DataGridView1.CurrentCell.ColumnIndex].Name.ToUpper()) 
                         {
                             case "WHTAXPCT":
                                 double mStockValue = 0;
@@ -135,7 +134,6 @@ namespace MODOEUPDTCREC
                                 break;
                         }
                     }
-                    d = null;
                 }
                 // Totals are refreshed after every edit so they match the row balances.
                 RefrTotal();
