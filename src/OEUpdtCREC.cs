@@ -179,8 +179,7 @@ namespace MODOEUPDTCREC
             // listed.
             MQuery += "and b.acctcode<>a.corrcode ";
             MQuery += "order by b.tranno ";
-            DataTable MyDataTable = new DataTable("RptTable");
-            MyDataTable = DBFunctions.getdata(DBFunctions.dsnCompType, DBFunctions.dsnCompStr, MQuery);
+            DataTable MyDataTable = DBFunctions.getdata(DBFunctions.dsnCompType, DBFunctions.dsnCompStr, MQuery);
             // The cursor is restored before the message so it doesn't stay busy while the dialog
             // is open.
             if (MyDataTable.Rows.Count <= 0)
@@ -283,7 +282,6 @@ namespace MODOEUPDTCREC
                     if (!Information.IsDBNull(MyDataTable.Rows[MRow]["Invno"]))
                     {
                         double amount =Conversions.ToDouble(Interaction.IIf(Information.IsDBNull(MyDataTable.Rows[MRow]["invamnt"]), 0, MyDataTable.Rows[MRow]["invamnt"]));
-                        amount *= 1.00;
                         mtranno += 1;
                         // Values must follow the grid's column order: serial, invoice, amount,
                         // four zero deductions, then the amount three times as starting balances.
