@@ -92,14 +92,14 @@ namespace MODOEUPDTCREC
                         switch (DataGridView1.Columns[DataGridView1.CurrentCell.ColumnIndex].Name.ToUpper()) 
                         {
                             case "WHTAXPCT":
-                                double mStockValue = 0;
-                                double mGstpercent = 0;
+                                double minvamnt = 0;
+                                double mwhtaxpct = 0;
                                 double mtaxvalue = 0;
-                                mStockValue = Conversion.Val(DataGridView1.CurrentRow.Cells["invamnt"].Value);
-                                mGstpercent = Conversion.Val(DataGridView1.CurrentRow.Cells["whtaxpct"].Value);
+                                minvamnt = Conversion.Val(DataGridView1.CurrentRow.Cells["invamnt"].Value);
+                                mwhtaxpct = Conversion.Val(DataGridView1.CurrentRow.Cells["whtaxpct"].Value);
                                 // Tax is rounded to whole units, e.g. invoice 10000 at 5 percent
                                 // gives 500, and 10005 at 5 percent gives 500.25, stored as 500.
-                                mtaxvalue = System.Math.Round(mStockValue * CommModule.Calc_Divide(mGstpercent, 100), 0);
+                                mtaxvalue = System.Math.Round(minvamnt * CommModule.Calc_Divide(mwhtaxpct, 100), 0);
                                 DataGridView1.CurrentRow.Cells["whtaxamnt"].Value = mtaxvalue;
                                 // Each balance is built from the one written just before it, so
                                 // these three steps must stay in this order.
