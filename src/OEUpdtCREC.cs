@@ -179,7 +179,16 @@ namespace MODOEUPDTCREC
             // listed.
             MQuery += "and b.acctcode<>a.corrcode ";
             MQuery += "order by b.tranno ";
-            DataTable MyDataTable = DBFunctions.getdata(DBFunctions.dsnCompType, DBFunctions.dsnCompStr, MQuery);
+            DataTable MyDataTable;
+            try
+            {
+                MyDataTable = DBFunctions.getdata(DBFunctions.dsnCompType, DBFunctions.dsnCompStr, MQuery);
+            }
+            catch
+            {
+                this.Cursor = Cursors.Default;
+                throw;
+            }
             // The cursor is restored before the message so it doesn't stay busy while the dialog
             // is open.
             if (MyDataTable.Rows.Count <= 0)
